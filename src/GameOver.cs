@@ -53,7 +53,7 @@ public class GameOver : MonoBehaviour
 					// Blocks a second click from submitting the score twice while the request is
 					// pending.
 					inputEnabled = false;
-					GetComponent<LevelManager>().ShowLoadingScreen();
+					Camera.main.GetComponent<LevelManager>().ShowLoadingScreen();
 					print( "Saving Score" );
 					StartCoroutine( Connection.SubmitScore( PlayerData.distance.ToString(), () => {
 							PlayerData.Save( ( string str ) => { 
@@ -72,7 +72,7 @@ public class GameOver : MonoBehaviour
 				else if( go.name == "Restart" )
 				{
 					inputEnabled = false;
-					GetComponent<LevelManager>().ShowLoadingScreen();
+					Camera.main.GetComponent<LevelManager>().ShowLoadingScreen();
 					print( "Saving Score" );
 					StartCoroutine( Connection.SubmitScore( PlayerData.distance.ToString(), () => {
 							PlayerData.Save( ( string str ) => { 

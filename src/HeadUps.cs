@@ -8,7 +8,7 @@ public class HeadUps : MonoBehaviour
 	private Vector3 tRotation;
 	private Bullets bullet;
 
-	public void Start () 
+	public void Awake () 
 	{
 		player = GameObject.FindGameObjectWithTag( "Player" ).transform;
 		bullet = GetComponent<Bullets>();

@@ -227,7 +227,9 @@ public class Login : MonoBehaviour
 					Connection.isGuest = true;
 					this.topText.text = "Playing As Guest";
 					this.btmText.text = "Starting game with 100K BP";
-					PlayerPrefs.SetInt( "Cash", 100000 );
+					PlayerData.Load( null, null );
+					PlayerData.cash = 100000;
+					PlayerData.Save( ( string str ) => PlayerPrefs.SetString( "dat", str ) );
 					Application.LoadLevel( "Shop" );
 					return;
 				}

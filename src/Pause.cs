@@ -41,7 +41,7 @@ public class Pause : MonoBehaviour
 				{
 					// Progress is saved here without submitting a score. isBusy is set in the
 					// callback so that no further clicks are handled.
-					GetComponent<LevelManager>().ShowLoadingScreen();
+					Camera.main.GetComponent<LevelManager>().ShowLoadingScreen();
 
 					PlayerData.Save( ( string str ) => { 
 						isBusy = true;
@@ -55,7 +55,7 @@ public class Pause : MonoBehaviour
 				else if( go.name == "Restart" )
 				{
 					// Reloads the game scene at once, with nothing saved.
-					GetComponent<LevelManager>().ShowLoadingScreen();
+					Camera.main.GetComponent<LevelManager>().ShowLoadingScreen();
 					Application.LoadLevel( "Game" );
 				}				
 			}

@@ -22,12 +22,12 @@ public  class PlayerData : MonoBehaviour {
 	public static Dictionary<string,object> dict = new Dictionary<string, object>();
 
 
-	public static void Load(Boo.Lang.ICallable callback)
+	public static void Load(Action<string> callback)
 	{
 		Load(null,callback);
 	}
 
-	public static void Load(string str, Boo.Lang.ICallable callback)
+	public static void Load(string str, Action<string> callback)
 	{
 		// Guests or a null string read the local "dat" pref, defaulting to an empty object.
 		if(Connection.isGuest || str == null)
@@ -74,14 +74,14 @@ public  class PlayerData : MonoBehaviour {
 		skin = (!dict.ContainsKey("Cloth") ? "Black" : dict["Cloth"]) as string;
 
 		if(callback!=null)
-			callback.Call(new object[]{str});
+			callback(str);
 	}
 
 	/// <summary>
 	/// Updates dict and passes its JSON to the callback. Keys other than these five keep their
 	/// loaded values.
 	/// </summary>
-	public static void Save(Boo.Lang.ICallable callback)
+	public static void Save(Action<string> callback)
 	{
 		string owned = string.Empty;
 		if(ownedPrimary != null)
@@ -95,6 +95,6 @@ public  class PlayerData : MonoBehaviour {
 		dict["Level"] = level;
 
 		if(callback!=null)
-			callback.Call(new object[]{MiniJSON.Json.Serialize(dict)});
+			callback(MiniJSON.Json.Serialize(dict));
 	}
 }

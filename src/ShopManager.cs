@@ -42,6 +42,8 @@ public class ShopManager : MonoBehaviour {
 	float dtx5;
 	
 	public void Start () {
+		notEnoughBP = weaponGroup.FindChild("NotEnoughBP").transform;
+		notEnoughBP.parent = weaponGroup.parent;
 		StartCoroutine(Connection.LoadScore((string score) => {
 				highScoreList = highScore.FindChild("Text").GetComponent(typeof(TextMesh)) as TextMesh;
 				highScoreScore = highScore.FindChild("Score").GetComponent(typeof(TextMesh)) as TextMesh;
@@ -87,6 +89,7 @@ public class ShopManager : MonoBehaviour {
 		{
 			ShowMessage("Connection Failed","(Tap Anywhere To Retry)");
 			prevState = NoConnection;
+			action = NotEnoughBP;
 		}
 		else GameStart();
 	}
@@ -111,8 +114,6 @@ public class ShopManager : MonoBehaviour {
 
 		cashText = GameObject.Find("Cash").GetComponent(typeof(TextMesh)) as TextMesh;
 
-		notEnoughBP = weaponGroup.FindChild("NotEnoughBP").transform;
-		notEnoughBP.parent = weaponGroup.parent;
 		action = Main;
 		SetScaleY(buyYesNo, 0);
 		SetScaleY(weaponBtn, 0);

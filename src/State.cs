@@ -1,0 +1,10 @@
+public enum State
+{
+	main,
+	customize,
+	weapon,
+	paint,
+	credits,
+	wheels,
+	highScore
+}

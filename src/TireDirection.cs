@@ -1,0 +1,6 @@
+public enum TireDirection
+{
+	x,
+	y,
+	z
+}

@@ -1,0 +1,7 @@
+public enum hitAction
+{
+	deactivate,
+	spawnParticles,
+	spin,
+	thrown
+}
