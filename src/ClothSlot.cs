@@ -11,7 +11,7 @@ public class ClothSlot : MonoBehaviour {
     private ShopManager shopManager;
 
     // Use this for initialization
-    void Start()
+    void Awake()
     {
         shopManager = Camera.main.GetComponent(typeof(ShopManager)) as ShopManager;
 
@@ -30,7 +30,7 @@ public class ClothSlot : MonoBehaviour {
             return;
 
         mat2Change.mainTexture = paintTexture;
-        // Saves the slot's object name, which Start compares on the next load.
+        // Saves the slot's object name, which Awake compares on the next load.
         PlayerData.skin = gameObject.name;
         PlayerData.Save(shopManager.SaveProgress);
     }

@@ -56,9 +56,6 @@ public class Turret : MonoBehaviour {
             Vector3 current = me.eulerAngles;
             current.x = pitch;
             me.eulerAngles = current;
-            // Shifts the stored pitch by 90 degrees after the turret's own pitch is set, so the
-            // rot passed to gun.Fire differs from the turret's facing on x.
-            rot.x += 90;
             coolDown += dt;
             // Fires only when the yaw is within 2.5 degrees of the aim, the player is inside range
             // and over one second has built up since the last shot.
