@@ -276,10 +276,10 @@ static class Scenes
 		ParticleSystem hitFx = null;
 		if (fx) hitFx = Add<ParticleSystem>(Prefab(Obj(name + "Fx", null, Vector3.zero, One)));
 		GameObject o = Solid(name, null, V(0, 0, -100), One, true);
-		// Tall enough to hold the point 10 above the pivot that Obstacle.OnEnable casts its ground ray
-		// from: a ray starting inside a box does not hit it, so the ray finds the road under it.
-		o.GetComponent<BoxCollider>().center = V(0, 5, 0);
-		o.GetComponent<BoxCollider>().size = V(1, 11, 1);
+		// From the road (1 under the pivot) up past the point 10 above it that Obstacle.OnEnable casts its
+		// ground ray from: a ray starting inside a box does not hit it, so the ray finds the road under it.
+		o.GetComponent<BoxCollider>().center = V(0, 4.75f, 0);
+		o.GetComponent<BoxCollider>().size = V(1, 11.5f, 1);
 		if (body) Add<Rigidbody>(o);
 		Add<Health>(o, h => h.maxHealth = h.health = 10);
 		Obstacle ob = Add<global::Obstacle>(o, x => { x.whenHit = when; x.hitFx = hitFx; x.speedMultiplier = 0.2f; });
@@ -366,11 +366,11 @@ static class Scenes
 		Solid("Rail", null, V(5.5f, 1, 100), V(1, 2, 240));
 		LevelPart headPart = Part("HeadPart", LevelPartTipe.highway, false);
 		Add<LevelManager>(cam, m => {
-			m.highWayParts = new[] { Part("Highway1", LevelPartTipe.highway, true), Part("Highway2", LevelPartTipe.highway, true) };
+			m.highWayParts = new[] { Part("Highway1", LevelPartTipe.highway, true), Part("Highway2", LevelPartTipe.highway, true), Part("Highway3", LevelPartTipe.highway, true) };
 			m.tunnelWayParts = new[] { Part("Tunnel1", LevelPartTipe.tunnel, true), Part("Tunnel2", LevelPartTipe.tunnel, true) };
 			m.sewerWayParts = new[] { Part("Sewer1", LevelPartTipe.sewer, true), Part("Sewer2", LevelPartTipe.sewer, true) };
 			m.tunnelEntrance = Part("TunnelEntrance", LevelPartTipe.tunnel, true);
-			m.headPart = headPart; m.roadMat = Mat("Road");
+			m.headPart = headPart; m.segmentLength = 4; m.roadMat = Mat("Road");
 			m.highWayMusic = Clip("HighwayMusic"); m.tunnelMusic = Clip("TunnelMusic"); m.sewerMusic = Clip("SewerMusic");
 		});
 		Add<ObstacleManager>(cam, m => m.obstacles = new[] {
