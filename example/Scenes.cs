@@ -264,7 +264,7 @@ static class Scenes
 	{
 		const float len = 20;
 		GameObject p = Obj(name, null, Vector3.zero, One);
-		Solid("Cube", p, V(0, -0.55f, len / 2), V(10, 1, len));
+		Solid("Cube", p, V(0, -0.65f, len / 2), V(10, 1, len));
 		GameObject nsp = Obj("NSP", p, V(0, 0, len), One);
 		LevelPart lp = Add<LevelPart>(p, l => { l.tipe = tipe; l.NSP = nsp.transform; });
 		if (prefab) Prefab(p);
@@ -308,7 +308,7 @@ static class Scenes
 		GameObject player = Obj("Player", null, Vector3.zero, One);
 		player.tag = "Player";
 		Add<Rigidbody>(player);
-		Add<BoxCollider>(player, b => { b.center = V(0, 0.5f, 0); b.size = V(0.8f, 1, 2); });
+		Add<BoxCollider>(player, b => { b.center = V(0, 0.45f, 0); b.size = V(0.8f, 1.1f, 2); });
 		Add<AudioSource>(player, a => { a.clip = Clip("Engine"); a.loop = true; });
 		GameObject tire = Obj("RearTire", player, V(0, 0.3f, -0.8f), V(0.1f, 0.6f, 0.6f));
 		Rend(tire);

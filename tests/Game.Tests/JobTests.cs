@@ -303,13 +303,25 @@ public class JobTests : IDisposable
 		Assert.Equal(before, health.health);
 
 		int cash = PlayerData.cash;
+		before = health.health;
 		clear();
-		Assert.True(Camera.main.GetComponent<EnemyManager>().SpawnAt(new Vector3(0, 0, 20)));
+		// The first enemy of the pool stands 2 left of the point, in the line of fire.
+		Assert.True(Camera.main.GetComponent<EnemyManager>().SpawnAt(new Vector3(2, 0, 15)));
 		Enemy enemy = Host.Objects().Find(o => o.name == "Enemy(Clone)").GetComponent<Enemy>();
+		enemy.speed = 30;
 		for (int i = 0; i < 200 && !Host.Objects().Exists(o => o.name == "EnemyBullet(Clone)"); i++)
 			Host.Frame();
 		Assert.Contains(Host.Objects(), o => o.name == "EnemyBullet(Clone)");
-		string output = More("hold Space 2");
+		for (int i = 0; i < 200 && !Host.Objects().Exists(o => o.name == "Missile(Clone)"); i++)
+			Host.Frame();
+		Bullets missile = Host.Objects().Find(o => o.name == "Missile(Clone)").GetComponent<Bullets>();
+		Assert.Equal(5, missile.speed, 1);
+		More("wait 1");
+		Assert.Equal(10, missile.speed, 1);
+		Assert.True(health.health < before);
+		string output = "";
+		for (int i = 0; i < 8 && enemy.gameObject.activeSelf; i++)
+			output += More("hold Space 0.5");
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.Contains("Enemy Killed, Bounty 100", output);
 		Assert.True(PlayerData.cash >= cash + 100);
@@ -398,6 +410,14 @@ public class JobTests : IDisposable
 		Assert.All(objects.FindAll(o => o.name == "Steam(Clone)"), o => Assert.Equal(-speed, o.particleEmitter.worldVelocity.z, 3));
 		Assert.All(objects.FindAll(o => o.name == "Lamp(Clone)"), o => Assert.StartsWith("Lamp", o.renderer.material.name));
 		Assert.All(objects.FindAll(o => o.name == "Tracer(Clone)"), o => Assert.Equal(2, Vector3.Distance(o.GetComponent<LineRenderer>().positions[0], o.GetComponent<LineRenderer>().positions[1]), 3));
-		Assert.Contains(objects, o => o.name == "Siren(Clone)");
+		GameObject siren = objects.Find(o => o.name == "Siren(Clone)");
+		foreach (float chance in new[] { 1f, 0f })
+		{
+			siren.GetComponent<RandomlyDisableSound>().chance = chance;
+			siren.audio.Stop();
+			siren.SetActive(false);
+			siren.SetActive(true);
+			Assert.Equal(chance == 1, siren.audio.isPlaying);
+		}
 	}
 }
