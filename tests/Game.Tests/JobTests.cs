@@ -309,17 +309,19 @@ public class JobTests : IDisposable
 		Assert.True(Camera.main.GetComponent<EnemyManager>().SpawnAt(new Vector3(2, 0, 15)));
 		Enemy enemy = Host.Objects().Find(o => o.name == "Enemy(Clone)").GetComponent<Enemy>();
 		enemy.speed = 30;
+		string output = "";
 		for (int i = 0; i < 200 && !Host.Objects().Exists(o => o.name == "EnemyBullet(Clone)"); i++)
-			Host.Frame();
+			output += More("wait 0.02");
 		Assert.Contains(Host.Objects(), o => o.name == "EnemyBullet(Clone)");
 		for (int i = 0; i < 200 && !Host.Objects().Exists(o => o.name == "Missile(Clone)"); i++)
-			Host.Frame();
+			output += More("wait 0.02");
 		Bullets missile = Host.Objects().Find(o => o.name == "Missile(Clone)").GetComponent<Bullets>();
 		Assert.Equal(5, missile.speed, 1);
-		More("wait 1");
+		output += More("wait 1");
+		Assert.DoesNotContain("Exception", output);
 		Assert.Equal(10, missile.speed, 1);
 		Assert.True(health.health < before);
-		string output = "";
+		output = "";
 		for (int i = 0; i < 8 && enemy.gameObject.activeSelf; i++)
 			output += More("hold Space 0.5");
 		Assert.False(enemy.gameObject.activeSelf);
