@@ -302,6 +302,20 @@ public class JobTests : IDisposable
 		Assert.Equal(0, barrier.GetComponent<Health>().health);
 		Assert.Equal(before, health.health);
 
+		// Each whenHit: Barrier deactivate, Barrel spawnParticles, Car spin, Cone thrown.
+		clear();
+		for (int i = 0; i < 4; i++)
+			Camera.main.GetComponent<ObstacleManager>().SpawnAt(new Vector3(0, 0, 40 + 5 * i));
+		List<Obstacle> hit = Host.Objects().Select(o => o.GetComponent<Obstacle>()).Where(o => o != null).ToList();
+		Assert.Equal(new[] { "Barrier(Clone)", "Barrel(Clone)", "Car(Clone)", "Cone(Clone)" }, hit.Select(o => o.name));
+		hit.ForEach(o => o.DoHit());
+		More("wait 0.1");
+		Assert.Equal(new[] { false, false, true, true }, hit.Select(o => o.gameObject.activeSelf));
+		Assert.True(hit[1].hitFx.isPlaying);
+		Assert.Equal(3, hit[2].rigidbody.velocity.y);
+		Assert.True(hit[2].transform.up.y < 0.5f);
+		Assert.Equal(0, hit[3].transform.eulerAngles.x);
+
 		int cash = PlayerData.cash;
 		before = health.health;
 		clear();
@@ -327,7 +341,7 @@ public class JobTests : IDisposable
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.Contains("Enemy Killed, Bounty 100", output);
 		Assert.True(PlayerData.cash >= cash + 100);
-		Assert.Contains("  Credits: " + PlayerData.cash + "\n", output);
+		Assert.Contains("  Credits: " + PlayerData.cash + "\n", More("wait 0.1"));
 	}
 
 	[Fact]
