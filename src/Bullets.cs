@@ -111,7 +111,7 @@ public class Bullets : MonoBehaviour
 				{
 					spark.gameObject.SetActive(true);
 					spark.Play();
-					spark.transform.position = hitInfo.point;
+					spark.transform.position = impactPoint;
 					spark.transform.rotation = Quaternion.LookRotation(hitInfo.normal);
 				}
 				gameObject.SetActive(false);

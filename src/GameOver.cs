@@ -77,7 +77,7 @@ public class GameOver : MonoBehaviour
 					StartCoroutine( Connection.SubmitScore( PlayerData.distance.ToString(), () => {
 							PlayerData.Save( ( string str ) => { 
 								isBusy = true;
-								StartCoroutine( Connection.SaveProgress( str, () => { Application.LoadLevel( "Shop" ); } ) );
+								StartCoroutine( Connection.SaveProgress( str, () => { Application.LoadLevel( "Game" ); } ) );
 						} );
 					} ) );
 				}				

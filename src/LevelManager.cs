@@ -237,7 +237,7 @@ public class LevelManager : MonoBehaviour
 			{
 				// Taken out of the pool so it cannot be handed out twice before StorePartToPool
 				// returns it. Null is returned when the pool is empty.
-				item = (LevelPart)availableHighWayPart[ (int)Mathf.Floor( UnityEngine.Random.value * availableHighWayPart.Count ) ];
+				item = (LevelPart)availableHighWayPart[ UnityEngine.Random.Range( 0, availableHighWayPart.Count ) ];
 				availableHighWayPart.Remove( item );
 			}
 			else
@@ -247,7 +247,7 @@ public class LevelManager : MonoBehaviour
 		{
 			if( availableSewerPart.Count > 0 )
 			{
-				item = (LevelPart)availableSewerPart[ (int)Mathf.Floor( UnityEngine.Random.value * availableSewerPart.Count ) ];
+				item = (LevelPart)availableSewerPart[ UnityEngine.Random.Range( 0, availableSewerPart.Count ) ];
 				availableSewerPart.Remove( item );
 			}
 			else
@@ -257,7 +257,7 @@ public class LevelManager : MonoBehaviour
 		{
 			if( availableTunnelPart.Count > 0 )
 			{
-				item = (LevelPart)availableTunnelPart[ (int)Mathf.Floor( UnityEngine.Random.value * availableTunnelPart.Count ) ];
+				item = (LevelPart)availableTunnelPart[ UnityEngine.Random.Range( 0, availableTunnelPart.Count ) ];
 				availableTunnelPart.Remove( item );
 			}
 			else

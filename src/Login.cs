@@ -144,7 +144,7 @@ public class Login : MonoBehaviour
 				this.guiStyle = GUI.skin.textField;
 				this.guiStyle.font = this.fnt;
 				this.guiStyle.fontSize = Screen.height/20;
-				this.guiStyle.active.textColor = this.guiStyle.focused.textColor = this.guiStyle.normal.textColor = new Color(49, 220, 255);
+				this.guiStyle.active.textColor = this.guiStyle.focused.textColor = this.guiStyle.normal.textColor = new Color32(49, 220, 255, 255);
 			}
 			
 			if( this.login.gameObject.activeInHierarchy )
@@ -242,7 +242,7 @@ public class Login : MonoBehaviour
 				if( this.rememberMeTick.gameObject.activeInHierarchy )
 				{
 					PlayerPrefs.SetString("text0", userName );
-					PlayerPrefs.SetString("text1", password );
+					PlayerPrefs.DeleteKey("text1");
 				}
 				
 				StartCoroutine( Connection.LogIn(this.userName, this.password, this.OnLogin) );

@@ -364,7 +364,7 @@ public class Player : MonoBehaviour
 				gameOver.gameObject.SetActive(true);
 		}
 		me.eulerAngles = new Vector3(me.eulerAngles.x, me.eulerAngles.y, Mathf.LerpAngle(me.eulerAngles.z, 0, dT*turnSpeed*0.1f));
-		deathFX.worldVelocity = new Vector3(deathFX.worldVelocity.x, deathFX.worldVelocity.y, -targetSpeed);
+		if(deathFX) deathFX.worldVelocity = new Vector3(deathFX.worldVelocity.x, deathFX.worldVelocity.y, -targetSpeed);
 		rb.velocity = new Vector3(Mathf.DeltaAngle(0, me.eulerAngles.z) * speed * -0.01f, rb.velocity.y, rb.velocity.z);
 		speed = Mathf.Lerp(speed, targetSpeed, dT*10);
 

@@ -56,7 +56,7 @@ public  class PlayerData : MonoBehaviour {
 
 
 
-		string[] owned = ((!dict.ContainsKey("OwnedPrimary") ? "Scout" : dict["OwnedPrimary"]) as string).Split(","[0]);
+		string[] owned = ((!dict.ContainsKey("OwnedPrimary") ? "Scout," : dict["OwnedPrimary"]) as string).Split(","[0]);
 		
 		// The last piece is skipped because Save ends every name with a comma, leaving an empty
 		// final entry.

@@ -234,6 +234,7 @@ namespace UnityEngine
 		static void Set(string key, object value) { Data()[key] = value; Save(); }
 		public static void Save() { File.WriteAllText(path, MiniJSON.Json.Serialize(Data())); }
 		public static bool HasKey(string key) => Data().ContainsKey(key);
+		public static void DeleteKey(string key) { Data().Remove(key); Save(); }
 		public static void DeleteAll() { Data().Clear(); Save(); }
 		public static void SetInt(string key, int value) => Set(key, (long)value);
 		public static void SetFloat(string key, float value) => Set(key, (double)value);

@@ -97,6 +97,7 @@ public class JobTests : IDisposable
 		string output = Play("wait 13", "field 0 guest", "click Login_Sign_In");
 		Assert.Contains("scene Shop\n  Cash: 0\n", output);
 		Assert.True(Connection.isGuest);
+		Assert.Contains("Scout", PlayerData.ownedPrimary.Cast<string>());
 		Assert.Contains("scene Shop\n  Cash: 100000\n", Play("wait 13", "field 0 guest100000", "click Login_Sign_In"));
 	}
 
@@ -110,7 +111,8 @@ public class JobTests : IDisposable
 		Assert.Contains("scene Shop", output);
 		Assert.False(Connection.isGuest);
 		Assert.Equal("1", Connection.userID);
-		Assert.EndsWith("  field 0: alice\n  field 1: ***\n", Play("wait 13"));
+		Assert.DoesNotContain("pw1", File.ReadAllText(PlayerPrefs.path));
+		Assert.EndsWith("  field 0: alice\n  field 1: \n", Play("wait 13"));
 
 		server.Stop();
 		output = More("click Login_Sign_In");
@@ -385,6 +387,10 @@ public class JobTests : IDisposable
 		Assert.Contains("\"highscore\":" + PlayerData.distance, client.GetStringAsync("http://localhost:" + port + "/scores").Result);
 
 		Play(LogIn("frank", "pw", "click StartBtn", "wait 2"));
+		Player().fuel = 0.5f;
+		More("wait 6");
+		Assert.Contains("scene Game", More("click Restart"));
+		Assert.True(Player().fuel > 90);
 		Player().fuel = 0.5f;
 		More("wait 6", "click Quit");
 		Assert.True(Host.quit);

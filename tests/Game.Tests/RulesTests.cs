@@ -49,6 +49,7 @@ public class RulesTests
 			PlayerData.level = 2;
 			PlayerData.primary = "Laser";
 			PlayerData.skin = "Red";
+			PlayerData.ownedPrimary.Clear();
 			PlayerData.ownedPrimary.Add("Laser(Clone)");
 			string saved = null;
 			PlayerData.Save(str => saved = str);
