@@ -35,25 +35,26 @@ public static class Connection
 		return string.IsNullOrEmpty( www.error ) ? www.text : "404";
 	}
 
-	public static IEnumerator LogIn( string username, string password, Action<string> callback )
+	private static IEnumerator Request( string path, WWWForm form, Action<string> callback )
 	{
-		WWW www = Send( "login", Form( "username", username, "password", password ) );
+		WWW www = Send( path, form );
 		yield return www;
 		callback( Answer( www ) );
+	}
+
+	public static IEnumerator LogIn( string username, string password, Action<string> callback )
+	{
+		return Request( "login", Form( "username", username, "password", password ), callback );
 	}
 
 	public static IEnumerator Register( string username, string password, string referral, string email, Action<string> callback )
 	{
-		WWW www = Send( "register", Form( "username", username, "password", password, "email", email, "referral", referral ) );
-		yield return www;
-		callback( Answer( www ) );
+		return Request( "register", Form( "username", username, "password", password, "email", email, "referral", referral ), callback );
 	}
 
 	public static IEnumerator LoadScore( Action<string> callback )
 	{
-		WWW www = Send( "scores", null );
-		yield return www;
-		callback( Answer( www ) );
+		return Request( "scores", null, callback );
 	}
 
 	public static IEnumerator LoadProgress( Action<string> callback )
@@ -101,9 +102,7 @@ public static class Connection
 
 	public static IEnumerator GetAdsImageLink( Action<string> callback )
 	{
-		WWW www = Send( "ads", null );
-		yield return www;
-		callback( Answer( www ) );
+		return Request( "ads", null, callback );
 	}
 
 	public static IEnumerator GetAdsImage( string url, Action<Texture> callback )
