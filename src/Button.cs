@@ -1,7 +1,7 @@
 using UnityEngine;
 using Boo.Lang;
 [System.Serializable]
-public partial class Button : MonoBehaviour {
+public class Button : MonoBehaviour {
 	private Player player;
 	public float height = 64;
 	public float width = 128;
@@ -13,50 +13,36 @@ public partial class Button : MonoBehaviour {
 	/// Sizes the texture relative to an 800x480 design screen; on a 1600x960 screen the default
 	/// 128x64 becomes 256x128 pixels.
 	/// </summary>
-	public new virtual void Start() {
+	public virtual void Start() {
 		var go = GameObject.FindGameObjectWithTag("Player");
 		if(go)
 			player = (Player)go.GetComponent(typeof(Player));
 		
 		if( height > 0 && width > 0)
 		{
-			float w_to_scale = width * Screen.width /800;
 			var pixel_inset = this.guiTexture.pixelInset;
-			pixel_inset.width = w_to_scale;
-			guiTexture.pixelInset = pixel_inset;
-			
-			float h_to_scale = height * Screen.height/480;
-			pixel_inset = guiTexture.pixelInset;
-			pixel_inset.height = h_to_scale;
+			pixel_inset.width = width * Screen.width /800;
+			pixel_inset.height = height * Screen.height/480;
 			guiTexture.pixelInset = pixel_inset;
 		}
 		else
 		{
 			// With no positive size set, localScale.x drives both width and height, so
 			// localScale.y is ignored.
-			float w_to_scale = (this.transform.localScale.x * Screen.width / 800 );
 			var pixel_inset = this.guiTexture.pixelInset;
-			pixel_inset.width = w_to_scale;
-			guiTexture.pixelInset = pixel_inset;
-			
-			float h_to_scale = (this.transform.localScale.x * Screen.height / 480 );
-			pixel_inset = guiTexture.pixelInset;
-			pixel_inset.height = h_to_scale;
+			pixel_inset.width = this.transform.localScale.x * Screen.width / 800;
+			pixel_inset.height = this.transform.localScale.x * Screen.height / 480;
 			guiTexture.pixelInset = pixel_inset;
 		}
 	
 		// Centres the texture on its transform by offsetting the inset by half its size.
-		var x = -(guiTexture.pixelInset.width / 2.0f);
 		var pixel_inset2 = guiTexture.pixelInset;
-		pixel_inset2.x = x;
-		guiTexture.pixelInset = pixel_inset2;
-		var y = -(guiTexture.pixelInset.height / 2.0f);
-		pixel_inset2 = guiTexture.pixelInset;
-		pixel_inset2.y = y;
+		pixel_inset2.x = -(pixel_inset2.width / 2.0f);
+		pixel_inset2.y = -(pixel_inset2.height / 2.0f);
 		guiTexture.pixelInset = pixel_inset2;
 	}
 
-	public new virtual void Update() {
+	public virtual void Update() {
 		// Reset every frame, so clicked is true only during the frame the tap or click completes.
 		clicked =false;
 		if( (Input.touchCount > 0 && guiTexture.HitTest(new Vector3(Input.GetTouch(0).position.x , Input.GetTouch(0).position.y ))) ||
@@ -66,9 +52,8 @@ public partial class Button : MonoBehaviour {
 				
 				clicked = true;
 				
-				var name = this.gameObject.name;
 				// The object's name, not a field, selects the share action.
-				if(name == "FBShare")
+				if(this.gameObject.name == "FBShare")
 				{
 					Application.OpenURL("https://www.facebook.com/sharer/sharer.php?u=https://play.google.com/store/apps/details?id=com.example.quizgame");
 				}
@@ -80,7 +65,5 @@ public partial class Button : MonoBehaviour {
 						somethingToHide.SetActive(false);
 				}
 		}
-	}
-	public new virtual void Main() {
 	}
 }
