@@ -41,26 +41,23 @@ public class Turret : MonoBehaviour {
             // A negative trackSpeed snaps the yaw at once; zero or more turns it smoothly at dt *
             // trackSpeed per frame.
             if (trackSpeed >= 0) {
-                float yaw = Mathf.LerpAngle(me.eulerAngles.y, rot.y, (dt * trackSpeed));
                 Vector3 angles = me.eulerAngles;
-                angles.y = yaw;
+                angles.y = Mathf.LerpAngle(me.eulerAngles.y, rot.y, dt * trackSpeed);
                 me.eulerAngles = angles;
             }
             else {
-                float yaw = rot.y;
                 Vector3 angles = me.eulerAngles;
-                angles.y = yaw;
+                angles.y = rot.y;
                 me.eulerAngles = angles;
             }
-            float pitch = rot.x;
             Vector3 current = me.eulerAngles;
-            current.x = pitch;
+            current.x = rot.x;
             me.eulerAngles = current;
             coolDown += dt;
             // Fires only when the yaw is within 2.5 degrees of the aim, the player is inside range
             // and over one second has built up since the last shot.
-            if ((Mathf.Abs(Mathf.DeltaAngle(me.eulerAngles.y, rot.y)) < 2.5f && (Vector3.Distance(me.position, target.position) < range) && (!(coolDown <= 1)))) {
-                Physics.Linecast(((me.position + (Vector3.up * 0.5f))), ((target.position + (Vector3.up * 0.5f))), out rayHit);
+            if (Mathf.Abs(Mathf.DeltaAngle(me.eulerAngles.y, rot.y)) < 2.5f && Vector3.Distance(me.position, target.position) < range && coolDown > 1) {
+                Physics.Linecast(me.position + Vector3.up * 0.5f, target.position + Vector3.up * 0.5f, out rayHit);
                 if (rayHit.transform == target) {
                     coolDown = 0;
                     action = Shooting;
@@ -68,9 +65,9 @@ public class Turret : MonoBehaviour {
             }
         }
         else {
-            MonoBehaviour.print((("CoolDown " + coolDown)));
+            print("CoolDown " + coolDown);
             coolDown += dt;
-            if (!(coolDown <= 3)) {
+            if (coolDown > 3) {
                 Physics.Linecast(me.position, target.position, out rayHit);
                 coolDown = 0;
                 action = Shooting;
@@ -82,7 +79,6 @@ public class Turret : MonoBehaviour {
         // Shooting lasts one frame: one shot, then the cooldown restarts and control returns to
         // Tracking.
         gun.Fire(rot, Vector3.Distance(transform.position, target.position));
-        coolDown += dt;
         action = Tracking;
         coolDown = 0;
     }
@@ -93,8 +89,5 @@ public class Turret : MonoBehaviour {
                 action(Time.deltaTime);
             }
         }
-    }
-
-    public void Main() {
     }
 }
