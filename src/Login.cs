@@ -150,14 +150,14 @@ public class Login : MonoBehaviour
 			if( this.login.gameObject.activeInHierarchy )
 			{
 				this.userName = GUI.TextField( this.textRect2, this.userName, 25, this.guiStyle );
-				this.password = GUI.PasswordField( this.passRect2, this.password, "*"[0], 25, this.guiStyle );
+				this.password = GUI.PasswordField( this.passRect2, this.password, '*', 25, this.guiStyle );
 			}
 			else if( this.register.gameObject.activeInHierarchy )
 			{				
 				this._username = GUI.TextField(userNameRect, Regex.Replace(this._username, "[^a-zA-Z0-9 _]", string.Empty), 20, this.guiStyle);
 				this._email = GUI.TextField(emailRect, _email, 50, this.guiStyle);
-				this._password = GUI.PasswordField(passwordRect, _password, "*"[0], 160, this.guiStyle);
-				this._passwordConfirm = GUI.PasswordField(passwordConfirmRect, _passwordConfirm, "*"[0], 160, this.guiStyle);
+				this._password = GUI.PasswordField(passwordRect, _password, '*', 160, this.guiStyle);
+				this._passwordConfirm = GUI.PasswordField(passwordConfirmRect, _passwordConfirm, '*', 160, this.guiStyle);
 				this._referal = GUI.TextField(referalRect, _referal, 20, this.guiStyle);
 				
 				this._email = Regex.Replace(_email, @"\r?\n|\r", string.Empty);
@@ -198,7 +198,7 @@ public class Login : MonoBehaviour
 					this.connecting.SetActive( true );
 				}
 			} catch( Exception e ) {
-				MonoBehaviour.print( e.Message );
+				print( e.Message );
 				this.topText.text = "Something is wrong";
 				this.btmText.text = "Please try again later";
 				this.backBtn.gameObject.SetActive( true );
@@ -211,7 +211,7 @@ public class Login : MonoBehaviour
 	{
 		if( Input.GetMouseButtonUp(0) )
 		{
-			MonoBehaviour.print( "Click" );
+			print( "Click" );
 			if( this.logInBtn.gameObject.activeInHierarchy && this.logInBtn.HitTest( Input.mousePosition ) && this.userName.Length > 3 )
 			{
 				if( this.userName == "guest" )
@@ -339,8 +339,8 @@ public class Login : MonoBehaviour
 	    } else {
 	        try {
 	            var obj = (Json.Deserialize(res) as Dictionary<string, object>);
-	            MonoBehaviour.print(res);
-	            MonoBehaviour.print(obj);
+	            print(res);
+	            print(obj);
 	            if (object.Equals(obj["status"], "100"))
 	            {
 	                Connection.isGuest = false;
@@ -356,7 +356,7 @@ public class Login : MonoBehaviour
 	                this.backBtn.gameObject.SetActive( true );
 	            }
 	        } catch( Exception e) {
-	            MonoBehaviour.print( e.Message );
+	            print( e.Message );
 	            this.topText.text = "Something is wrong";
 	            this.btmText.text = "Please try again later";
 	            this.backBtn.gameObject.SetActive( true );

@@ -43,20 +43,18 @@ public  class PlayerData : MonoBehaviour {
 
 			if(!dict.ContainsKey("data"))
 				dict.Add("data",string.Empty);
-		if(Equals(dict["data"], string.Empty))
-			dict["data"] = "{}";
-		
-							// Account payloads nest the fields as a JSON string under "data"; an
-							// empty one becomes "{}".
-							dict = MiniJSON.Json.Deserialize(
-				(dict["data"]) as string
-					) as Dictionary<string,object>;
+			if(Equals(dict["data"], string.Empty))
+				dict["data"] = "{}";
+
+			// Account payloads nest the fields as a JSON string under "data"; an
+			// empty one becomes "{}".
+			dict = MiniJSON.Json.Deserialize(dict["data"] as string) as Dictionary<string,object>;
 
 		}
 
 
 
-		string[] owned = ((!dict.ContainsKey("OwnedPrimary") ? "Scout," : dict["OwnedPrimary"]) as string).Split(","[0]);
+		string[] owned = ((!dict.ContainsKey("OwnedPrimary") ? "Scout," : dict["OwnedPrimary"]) as string).Split(',');
 		
 		// The last piece is skipped because Save ends every name with a comma, leaving an empty
 		// final entry.
