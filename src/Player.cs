@@ -55,10 +55,6 @@ public class Player : MonoBehaviour
 		targetSpeed = 25;
 	}
 
-	static Player()
-	{
-	}
-
 	#region Start
 	public virtual void Start()
 	{
@@ -88,7 +84,7 @@ public class Player : MonoBehaviour
 			holoGui = (HoloGUI)head.FindChild("gui").GetComponent(typeof(HoloGUI));
 		if(holoGui == null || !holoGui.gameObject.activeInHierarchy)
 			holoGui = (HoloGUI)Camera.main.transform.FindChild("gui").GetComponent(typeof(HoloGUI));
-		camGUI = Camera.main.transform.FindChild("GUI").transform;
+		camGUI = Camera.main.transform.FindChild("GUI");
 
 		pause = (Pause)Instantiate(pause);
 		pause.transform.parent = camGUI;
@@ -105,11 +101,10 @@ public class Player : MonoBehaviour
 		credits = holoGui.credits;
 		gunPodL = transform.FindChild("GunPodL");
 		gunPodR = transform.FindChild("GunPodR");
-		GameObject gun = null;
 		print("Guns/"+ PlayerData.primary);
-		gun = (GameObject)Resources.Load("Guns/"+ PlayerData.primary, typeof(GameObject));
-		gun1 = (Gun)((GameObject)Instantiate(gun) as GameObject).GetComponent(typeof(Gun));
-		gun2 = (Gun)((GameObject)Instantiate(gun) as GameObject).GetComponent(typeof(Gun));
+		GameObject gun = (GameObject)Resources.Load("Guns/"+ PlayerData.primary, typeof(GameObject));
+		gun1 = (Gun)((GameObject)Instantiate(gun)).GetComponent(typeof(Gun));
+		gun2 = (Gun)((GameObject)Instantiate(gun)).GetComponent(typeof(Gun));
 		
 		gun1.transform.parent = gunPodL;
 		gun2.transform.parent = gunPodR;
@@ -139,7 +134,6 @@ public class Player : MonoBehaviour
 		inset.width = size;
 		inset.height = size;
 		shootBtn.guiTexture.pixelInset = inset;
-		size = Screen.height/3.2f;
 		inset = joyStick.guiTexture.pixelInset;
 		inset.width = size;
 		inset.height = size;
