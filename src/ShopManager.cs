@@ -39,7 +39,7 @@ public class ShopManager : MonoBehaviour {
 	AudioSource audioSource;
 	TextMesh highScoreList, highScoreScore;
 	System.Action prevState;
-	float dtx5;
+	float dtx50;
 	
 	public void Start () {
 		notEnoughBP = weaponGroup.FindChild("NotEnoughBP").transform;
@@ -147,19 +147,19 @@ public class ShopManager : MonoBehaviour {
 		
 		if(action != null) action();
 		
-		SetScaleY(mainBtns, Mathf.Lerp(mainBtns.localScale.y,action == (System.Action)Main? 1:0,dtx5));
-		SetScaleY(weaponBtn, Mathf.Lerp(weaponBtn.localScale.y,action == (System.Action)Customize? 0.2F:0,dtx5));
-		SetScaleY(paintBtn, Mathf.Lerp(paintBtn.localScale.y,action == (System.Action)Customize? 0.2F:0,dtx5));
-		SetScaleY(weaponGroup, Mathf.Lerp(weaponGroup.localScale.y,action == (System.Action)Weaponry? 1:0,dtx5));
-		SetScaleY(paintGroup, Mathf.Lerp(paintGroup.localScale.y,action == (System.Action)Paint? 1:0,dtx5));
-		SetScaleY(moreCashGroup, Mathf.Lerp(moreCashGroup.localScale.y,action == (System.Action)MoreCashUpdate? 1:0,dtx5));
-		SetScaleY(buyYesNo, Mathf.Lerp(buyYesNo.localScale.y,action == (System.Action)Confirmation? 1:0,dtx5));
+		SetScaleY(mainBtns, Mathf.Lerp(mainBtns.localScale.y,action == (System.Action)Main? 1:0,dtx50));
+		SetScaleY(weaponBtn, Mathf.Lerp(weaponBtn.localScale.y,action == (System.Action)Customize? 0.2F:0,dtx50));
+		SetScaleY(paintBtn, Mathf.Lerp(paintBtn.localScale.y,action == (System.Action)Customize? 0.2F:0,dtx50));
+		SetScaleY(weaponGroup, Mathf.Lerp(weaponGroup.localScale.y,action == (System.Action)Weaponry? 1:0,dtx50));
+		SetScaleY(paintGroup, Mathf.Lerp(paintGroup.localScale.y,action == (System.Action)Paint? 1:0,dtx50));
+		SetScaleY(moreCashGroup, Mathf.Lerp(moreCashGroup.localScale.y,action == (System.Action)MoreCashUpdate? 1:0,dtx50));
+		SetScaleY(buyYesNo, Mathf.Lerp(buyYesNo.localScale.y,action == (System.Action)Confirmation? 1:0,dtx50));
 		if(notEnoughBP != null)
 		{
-			SetScaleY(notEnoughBP, Mathf.Lerp(notEnoughBP.localScale.y,action == (System.Action)NotEnoughBP || action == null? 1:0,dtx5));
+			SetScaleY(notEnoughBP, Mathf.Lerp(notEnoughBP.localScale.y,action == (System.Action)NotEnoughBP || action == null? 1:0,dtx50));
 			notEnoughBP.gameObject.SetActive(notEnoughBP.localScale.y > 0.1F);
 		}
-		multiplier = Mathf.Lerp(multiplier,1.1F,dtx5);
+		multiplier = Mathf.Lerp(multiplier,1.1F,dtx50);
 		
 		mainBtns.gameObject.SetActive(mainBtns.localScale.y > 0.1F);
 		weaponBtn.gameObject.SetActive(weaponBtn.localScale.y > 0.1F);
@@ -172,7 +172,7 @@ public class ShopManager : MonoBehaviour {
 		
 		weaponGroup.gameObject.SetActive(action == (System.Action)Weaponry);
 		
-		dtx5 = Time.deltaTime*50;
+		dtx50 = Time.deltaTime*50;
 	}
 	
 	public void SaveProgress(string str)
@@ -575,7 +575,7 @@ public class ShopManager : MonoBehaviour {
 
 	public void Confirmation()
 	{
-			multiplier = Mathf.Lerp(multiplier,0.25F,dtx5);
+			multiplier = Mathf.Lerp(multiplier,0.25F,dtx50);
 		if(Input.GetMouseButtonUp(0))
 		{
 			go = GetBtn(Input.mousePosition);
