@@ -175,11 +175,11 @@ public class ShopItemManager : MonoBehaviour {
 
 			Color iconColor = icon.renderer.material.color;
 			// Alpha is set after the equip color, so icons and prices fade with the transition.
-			iconColor.a = 1 * shopManager.multiplier;
+			iconColor.a = shopManager.multiplier;
 			icon.renderer.material.color = iconColor;
 
 			Color priceColor = icon.priceText.renderer.material.color;
-			priceColor.a = 1 * shopManager.multiplier;
+			priceColor.a = shopManager.multiplier;
 			icon.priceText.renderer.material.color = priceColor;
 		}
 	}
