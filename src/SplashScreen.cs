@@ -46,7 +46,7 @@ public class SplashScreen : MonoBehaviour {
         } else if (status == -1) {
             Color c = ((GUITexture) garudaScreen.GetComponentInChildren(typeof(GUITexture))).color;
 			// Multiplying by 2 makes each fade take 0.5 seconds, matching the switch time.
-			c.a = 1 - (timer * 2);
+			c.a = 1 - timer * 2;
             ((GUITexture) garudaScreen.GetComponentInChildren(typeof(GUITexture))).color = c;
             if (timer > 0.5f) {
                 timer = 0;
@@ -54,7 +54,7 @@ public class SplashScreen : MonoBehaviour {
             }
         } else if (status == 0) {
             Color c = splashScreen.color;
-			c.a =  (timer * 2);
+			c.a = timer * 2;
             splashScreen.color = c;
             if (timer > 0.5f) {
                 timer = 0;
@@ -68,7 +68,7 @@ public class SplashScreen : MonoBehaviour {
             }
         } else if (status == 2) {
             Color c = splashScreen.color;
-			c.a = Mathf.Clamp01((1 - (timer * 2)));
+			c.a = Mathf.Clamp01(1 - timer * 2);
             splashScreen.color = c;
             if (timer > 0.5f) {
                 timer = 0;
@@ -79,7 +79,7 @@ public class SplashScreen : MonoBehaviour {
             }
         } else if (status == 3) {
             Color c = titleScreen.color;
-			c.a = Mathf.Clamp01((timer * 2));
+			c.a = Mathf.Clamp01(timer * 2);
             titleScreen.color = c;
             if (timer > 0.5f) {
                 timer = 0;
@@ -92,7 +92,7 @@ public class SplashScreen : MonoBehaviour {
             }
         } else if (status == 5) {
             Color c = titleScreen.color;
-			c.a = Mathf.Clamp01((1 - (timer * 2)));
+			c.a = Mathf.Clamp01(1 - timer * 2);
             titleScreen.color = c;
             if (timer > 0.5f) {
                 Application.LoadLevel("Login");
