@@ -97,7 +97,7 @@ public class Login : MonoBehaviour
 		}
 		
 		this.connecting = GameObject.Find( "Connecting" );
-		this.connectingBox = this.connecting.transform.FindChild( "ConnectingBox" ).transform;
+		this.connectingBox = this.connecting.transform.FindChild( "ConnectingBox" );
 		this.backBtn = this.connecting.transform.FindChild( "BackBtn" ).guiTexture;
 		this.topText =  this.connectingBox.FindChild( "Top Text" ).guiText;
 		this.btmText = this.connectingBox.FindChild( "Bottom Text" ).guiText;

@@ -42,7 +42,7 @@ public class ShopManager : MonoBehaviour {
 	float dtx50;
 	
 	public void Start () {
-		notEnoughBP = weaponGroup.FindChild("NotEnoughBP").transform;
+		notEnoughBP = weaponGroup.FindChild("NotEnoughBP");
 		notEnoughBP.parent = weaponGroup.parent;
 		StartCoroutine(Connection.LoadScore((string score) => {
 				highScoreList = highScore.FindChild("Text").GetComponent(typeof(TextMesh)) as TextMesh;
